@@ -1,0 +1,7 @@
+namespace World.Interfaces
+{
+    public interface ICutTrigger
+    {
+        string CutsceneID { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace World.Interfaces
+{
+    public interface IMirror
+    {
+        bool IsSlash { get; set; }
+    }
+}

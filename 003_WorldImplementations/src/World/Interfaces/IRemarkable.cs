@@ -1,0 +1,7 @@
+namespace World.Interfaces
+{
+    public interface IRemarkable
+    {
+        string MessageID { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using World.Implementations;
+
+namespace World.Interfaces
+{
+    public interface IRoomID
+    {
+        Room Room { get; }
+
+        RoomSetupData Data { get; }
+
+        IRoom RoomComponent { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace World.Interfaces
+{
+    public interface ISign
+    {
+        string MessageID { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace World.Interfaces
+{
+    public interface ITree
+    {
+        int Version { get; set; }
+    }
+}

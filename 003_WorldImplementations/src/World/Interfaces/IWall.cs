@@ -1,0 +1,7 @@
+namespace World.Interfaces
+{
+    public interface IWall
+    {
+        int SpriteIndex { get; set; }
+    }
+}

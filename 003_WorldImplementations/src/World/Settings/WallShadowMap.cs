@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace World.Settings
+{
+    /// <summary>
+    /// The wall shadow art, which is missing; it holds nothing.
+    /// </summary>
+    public class WallShadowMap : ScriptableObject
+    {
+    }
+}

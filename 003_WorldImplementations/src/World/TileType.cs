@@ -1,0 +1,12 @@
+namespace World
+{
+    public enum TileType
+    {
+        None,
+        Wall,
+        WallCornerRightUp,
+        WallCornerUpLeft,
+        WallCornerLeftDown,
+        WallCornerDownRight
+    }
+}

@@ -1,0 +1,11 @@
+namespace World
+{
+    public enum TransportationObjectType
+    {
+        Door,
+        ZoneDoor,
+        Stair,
+        EdgeScroll,
+        PlayerSpawn
+    }
+}
