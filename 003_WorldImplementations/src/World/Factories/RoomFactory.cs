@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Core;
+using Core.Utility;
 using World.Construction;
 using World.Implementations;
 using World.Implementations.RoomObjects;
@@ -161,13 +163,90 @@ namespace World.Factories
             return this.room;
         }
 
+        /// <summary>
+        /// Links each door and edge scroll both ways to the nearest one facing back in the
+        /// neighbouring cell it faces, on its row or column; a door whose partner is unlocked in its
+        /// own room starts open. A tree on the room's edge joins the objects of the room beside it.
+        /// </summary>
         internal void LinkRoomDoorsAndTrees(RoomFactory[,] roomFactories, List<ITriggerUnlocked> listOfUnlockedTriggers)
         {
+            foreach (var roomObject in this.objects)
+            {
+                var door = roomObject as Door;
+                var edgeScroll = roomObject as EdgeScroll;
+                if (door != null && door.DoorType != DoorType.Zone)
+                {
+                    var neighbour = Neighbour(roomFactories, door.TilePosition, door.Direction);
+                    var partner = neighbour?.Nearest<Door>(door, door.Direction, d => d.DoorType != DoorType.Zone && d.Direction == Opposite(door.Direction));
+                    if (partner != null)
+                    {
+                        door.Target = partner;
+                        partner.Target = door;
+                        if (this.IsUnlocked(listOfUnlockedTriggers, partner.TriggerID, neighbour.RoomIndex))
+                        {
+                            this.triggerGroups[door.TriggerID].IsAllTriggersOn = true;
+                        }
+                    }
+                }
+                else if (edgeScroll != null)
+                {
+                    var partner = Neighbour(roomFactories, edgeScroll.TilePosition, edgeScroll.Direction)?
+                        .Nearest<EdgeScroll>(edgeScroll, edgeScroll.Direction, e => e.Direction == Opposite(edgeScroll.Direction));
+                    if (partner != null)
+                    {
+                        edgeScroll.Target = partner;
+                        partner.Target = edgeScroll;
+                    }
+                }
+                else if (roomObject is Tree)
+                {
+                    foreach (Direction side in new[] { Direction.Right, Direction.Up, Direction.Left, Direction.Down })
+                    {
+                        bool onEdge = !this.room.InsideCurrentRoom(Step(roomObject.TilePosition, side));
+                        var neighbour = onEdge ? Neighbour(roomFactories, roomObject.TilePosition, side) : null;
+                        if (neighbour != null && !neighbour.room.Data.Objects.Contains(roomObject))
+                        {
+                            neighbour.room.Data.Objects.Add(roomObject);
+                        }
+                    }
+                }
+            }
+
             this.DoorsLinked = true;
         }
 
+        /// <summary>
+        /// Hands each door, gate and trigger its group; the group of a door linked to another room
+        /// is connected to the group of the door on the other side.
+        /// </summary>
         internal void LinkTriggerGroups()
         {
+            foreach (var roomObject in this.objects)
+            {
+                switch (roomObject)
+                {
+                    case Door door:
+                        door.TriggerGroup = this.triggerGroups[door.TriggerID];
+                        var partner = door.Target as Door;
+                        if (partner != null && partner.RoomID.Room != this.room)
+                        {
+                            var partnerGroup = partner.RoomID.Data.TriggerGroups.Find(g => g.GroupID == partner.TriggerID);
+                            this.triggerGroups[door.TriggerID].AddConnectedGroup((TriggerGroup)partnerGroup);
+                        }
+                        break;
+
+                    case Gate gate:
+                        gate.TriggerGroup = this.triggerGroups[GroupID(gate).Value];
+                        this.triggerGroups[GroupID(gate).Value].HaveLinkedGates = true;
+                        break;
+
+                    case BaseTrigger trigger:
+                        trigger.TriggerGroup = this.triggerGroups[trigger.TriggerID];
+                        this.triggerGroups[trigger.TriggerID].TriggerObjects.Add(trigger);
+                        break;
+                }
+            }
+
             this.TriggersLinked = true;
         }
 
@@ -184,6 +263,46 @@ namespace World.Factories
                 case BaseTrigger trigger: return trigger.TriggerID;
                 default: return null;
             }
+        }
+
+        private static Direction Opposite(Direction direction)
+        {
+            return (Direction)(((int)direction + 2) % 4);
+        }
+
+        private static Point Step(Point tilePosition, Direction direction)
+        {
+            switch (direction)
+            {
+                case Direction.Right: return new Point(tilePosition.X + 1, tilePosition.Y);
+                case Direction.Up: return new Point(tilePosition.X, tilePosition.Y + 1);
+                case Direction.Left: return new Point(tilePosition.X - 1, tilePosition.Y);
+                default: return new Point(tilePosition.X, tilePosition.Y - 1);
+            }
+        }
+
+        /// <summary>
+        /// Gets the factory of the cell beside the tile's cell on the given side, or null past the
+        /// floor's edge.
+        /// </summary>
+        private static RoomFactory Neighbour(RoomFactory[,] roomFactories, Point tilePosition, Direction side)
+        {
+            var cell = Step(Position.ToRoomIndex(tilePosition), side);
+            bool inside = cell.X >= 0 && cell.X < roomFactories.GetLength(0) && cell.Y >= 0 && cell.Y < roomFactories.GetLength(1);
+            return inside ? roomFactories[cell.X, cell.Y] : null;
+        }
+
+        /// <summary>
+        /// Gets the nearest object of this room that fits, on the row (facing right or left) or the
+        /// column (facing up or down) of the given one.
+        /// </summary>
+        private T Nearest<T>(StaticRoomObject from, Direction facing, Func<T, bool> fits) where T : StaticRoomObject
+        {
+            bool row = facing == Direction.Right || facing == Direction.Left;
+            return this.objects.OfType<T>()
+                .Where(o => fits(o) && (row ? o.TilePosition.Y == from.TilePosition.Y : o.TilePosition.X == from.TilePosition.X))
+                .OrderBy(o => Math.Abs(o.TilePosition.X - from.TilePosition.X) + Math.Abs(o.TilePosition.Y - from.TilePosition.Y))
+                .FirstOrDefault();
         }
 
         private bool IsUnlocked(List<ITriggerUnlocked> listOfUnlockedTriggers, int id, Point roomIndex)
