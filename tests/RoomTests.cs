@@ -139,6 +139,7 @@ Stair 24 16";
         Assert.False(group.IsAllTriggersOn);
         group.TriggerObjects[1].Trigger.Activate();
         Assert.True(group.IsAllTriggersOn && other.IsAllTriggersOn);
+        Assert.Equal(new[] { other }, group.ConnectedGroups);
         Assert.Equal(1, activated);
         Assert.Throws<Exception>(() => group.TriggerObjects[1].Trigger.Activate());
         group.Reset();

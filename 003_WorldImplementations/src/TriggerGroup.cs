@@ -73,10 +73,12 @@ namespace World.Implementations
     }
 
     /// <summary>
-    /// This property is never assigned here; the connected groups live in the private list filled
-    /// by AddConnectedGroup.
+    /// The groups that open and close with this one, filled by AddConnectedGroup.
     /// </summary>
-    public List<TriggerGroup> ConnectedGroups { get; private set; }
+    public List<TriggerGroup> ConnectedGroups
+    {
+      get { return this.connectedGroups; }
+    }
 
     internal void AddTrigger(Trigger trigger)
     {
