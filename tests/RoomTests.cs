@@ -74,6 +74,18 @@ Stair 24 16";
     }
 
     [Fact]
+    public void WorldLoaderBuildsTheZoneAndCreatesTheSpawnRoom()
+    {
+        var floorFiles = new[] { new TextAsset(Rooms) { name = "floor0" }, new TextAsset(Above) { name = "floor1" } };
+        var loader = StandIn.Load<WorldLoader>(new GameObject("World"), "zoneName", "swamp", "floorFiles", floorFiles);
+        Assert.Equal("SWAMP", loader.Zone.Name);
+        Assert.Equal(2, loader.Zone.Floors.Length);
+        Assert.Same(loader.Zone.Floors[0][0, 0], loader.PlayerSpawn.RoomID.Room);
+        Assert.True(loader.Zone.Floors[0][0, 0].IsCreated);
+        Assert.False(loader.Zone.Floors[0][1, 0].IsCreated);
+    }
+
+    [Fact]
     public void CreatingARoomCreatesItsObjectsWithTheirData()
     {
         BuildRooms();
