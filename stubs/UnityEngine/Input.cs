@@ -7,8 +7,6 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Return = 13,
-        Escape = 27,
         Space = 32,
         Joystick1Button8 = 358,
         Joystick1Button9 = 359,

@@ -39,11 +39,7 @@ namespace UnityEngine
         /// </summary>
         public static T Instantiate<T>(T original) where T : Object
         {
-            if (!(original is Component component))
-            {
-                return (T)((Object)original).MemberwiseClone();
-            }
-
+            var component = (Component)(Object)original;
             var copy = new GameObject(component.gameObject.name + "(Clone)");
             var clones = component.gameObject.components.Where(c => !(c is Transform))
                 .ToDictionary(c => c, c => (Component)c.MemberwiseClone());
