@@ -122,6 +122,10 @@ public class CoroutineTests
         Assert.Equal(4, log.FindAll(l => l == "finalized").Count);
         Tick();
         Assert.Equal(4, log.FindAll(l => l == "finalized").Count);
+
+        manager.StartCoroutine(Steps("q", 9), finalizer).Stop();
+        Tick();
+        Assert.Equal(0, manager.RunningCount);
     }
 
     [Fact]

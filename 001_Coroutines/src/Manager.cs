@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Coroutines
 {
@@ -169,11 +170,11 @@ namespace Coroutines
 
         internal void Remove(Coroutine coroutine)
         {
-            // After Dispose the set is null, and nothing is queued. Only admitted entries can be
-            // found.
+            // After Dispose the set is null, and nothing is queued. An entry still queued to be
+            // added is found too, so the flush that admits it also removes it.
             if (coroutines != null)
             {
-                foreach (var c in coroutines)
+                foreach (var c in coroutines.Concat(bufferedAdd))
                 {
                     if (c.Item == coroutine)
                     {
