@@ -243,6 +243,14 @@ public class InputTests
         probe.ResetInput = true;
         Frame("Fire");
         Assert.Equal(5, log.Count);
+
+        InputManager.BindMovement((direction, strength) => log.Add("old scene"));
+        StandIn.DestroyScene();
+        Scene(false).AddComponent<UpdateManager>();
+        InputManager.Bind("Use", Record);
+        log.Clear();
+        Frame("Use");
+        Assert.Equal(new[] { "Pressed" }, log);
     }
 
     [Fact]

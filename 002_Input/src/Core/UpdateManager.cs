@@ -30,7 +30,8 @@ namespace Core
 
         void LateUpdate()
         {
-            if (Input != null)
+            // Compared as an engine object, so a destroyed scene's input manager is skipped.
+            if ((Input as Object) != null)
             {
                 Input.Tick();
             }
