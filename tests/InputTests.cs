@@ -229,6 +229,11 @@ public class InputTests
         StandIn.SetField(kept, "_remapFilePath", "missing.dat");
         kept.LoadCurrent();
         Assert.True(kept.GetButton("Fire"));
+
+        var fresh = new InputRemap();
+        StandIn.SetField(fresh, "_remapFilePath", "missing.dat");
+        fresh.LoadCurrent();
+        Assert.True(fresh.GetButton("Kick"));
     }
 
     [Fact]

@@ -28,7 +28,7 @@ namespace Input
             public string newButton = null;
         }
 
-        [SerializeField]
+        [Serializable]
         public class RemapName
         {
             public string name;

@@ -7,10 +7,10 @@ namespace Input
     public class InputRemapData : ScriptableObject
     {
         [SerializeField]
-        InputRemap.RemapButton[] _buttons = null;
+        InputRemap.RemapButton[] _buttons = new InputRemap.RemapButton[0];
 
         /// <summary>
-        /// Returns the stored array itself, not a copy; it is null until something assigns or loads
+        /// Returns the stored array itself, not a copy; it is empty until something assigns or loads
         /// it.
         /// </summary>
         public InputRemap.RemapButton[] GetButtons()
@@ -31,9 +31,8 @@ namespace Input
                 {
                     using (BinaryWriter writer = new BinaryWriter(file))
                     {
-                        // Throws when _buttons is null; the catch below turns that, like any IO
-                        // failure, into a logged error, and the file may be left created but
-                        // empty.
+                        // The catch below turns any IO failure into a logged error, and the file
+                        // may be left created but empty.
                         writer.Write(_buttons.Length);
                         foreach (var entry in _buttons)
                         {
