@@ -225,9 +225,9 @@ Stair 24 16";
         Assert.Equal(-1, a1.GetDecorationTypeAt(new Point(24, 21)));
         a1.SetTileTypeAt(new Point(18, 13), TileType.Wall);
         a1.SetTileTypeAt(new Point(18, 14), TileType.Wall);
-        a1.SetTileTypeAt(new Point(18, 14), TileType.None);
-        Assert.Equal(TileType.WallCornerLeftDown, a1.GetTileTypeAt(new Point(18, 13)));
-        Assert.Equal(TileType.Wall, a1.GetTileTypeAt(new Point(18, 14)));
+        a1.SetTileTypeAt(new Point(18, 14), TileType.WallCornerUpLeft);
+        Assert.Equal(TileType.Wall, a1.GetTileTypeAt(new Point(18, 13)));
+        Assert.Equal(TileType.WallCornerUpLeft, a1.GetTileTypeAt(new Point(18, 14)));
 
         Assert.True(a1.InsideCurrentRoom(new Point(17, 13)) && a1.InsideCurrentRoom(new Point(33, 25)));
         Assert.False(a1.InsideCurrentRoom(new Point(34, 25)) || a1.InsideCurrentRoom(new Point(17, 26)) || a1.InsideCurrentRoom(new Point(16, 13)));

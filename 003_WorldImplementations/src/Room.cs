@@ -139,12 +139,7 @@ namespace World.Implementations
         /// <param name="type">Type.</param>
         public void SetTileTypeAt(Point tilePosition, TileType type)
         {
-            // Only the first type set for a position is kept; later calls for the same tile are
-            // ignored.
-            if (!tileTypes.ContainsKey(tilePosition))
-            {
-                tileTypes[tilePosition] = type;
-            }
+            tileTypes[tilePosition] = type;
         }
 
         /// <summary>
