@@ -150,6 +150,18 @@ public class CoroutineTests
         Assert.Equal(new[] { "parent", "child", "child end", "parent again", "parent end" }, log);
         Tick();
         Assert.Equal(0, manager.RunningCount);
+
+        IEnumerator PlaysThrough()
+        {
+            manager.PlayThrough(Steps("inner", 2));
+            yield return null;
+            log.Add("outer end");
+        }
+        log.Clear();
+        manager.StartCoroutine(PlaysThrough());
+        Tick(2);
+        Assert.Equal(new[] { "inner0", "inner1", "outer end" }, log);
+        Assert.Equal(0, manager.RunningCount);
     }
 
     IEnumerator Yields(object value)

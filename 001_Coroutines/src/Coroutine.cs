@@ -131,7 +131,8 @@ namespace Coroutines
         public void Stop()
         {
             Active = false;
-            manager.Remove(this);
+            if (manager != null)
+                manager.Remove(this);
             if (finalizer != null)
             {
                 try

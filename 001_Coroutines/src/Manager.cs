@@ -11,8 +11,8 @@ namespace Coroutines
 
         private HashSet<Entry> coroutines;
         /// <summary>
-        /// Adds and removals are queued so the coroutines set is never changed while Tick
-        /// enumerates it.
+        /// Adds and removals are queued so the coroutines set changes only when they are flushed;
+        /// Tick steps a copy, as a body calling PlayThrough or StopAllCoroutines flushes them.
         /// </summary>
         private List<Entry> bufferedAdd;
         private List<Entry> bufferedRemove;
@@ -152,7 +152,7 @@ namespace Coroutines
             // Coroutines started since the last Tick are admitted before stepping. Those started
             // during this Tick first run on the next one.
             ExecuteActions();
-            foreach (var c in coroutines)
+            foreach (var c in coroutines.ToList())
             {
                 if (GetPause(c.Layer))
                     continue;
@@ -201,7 +201,8 @@ namespace Coroutines
 
         protected override void CleanUpManagedResources()
         {
-            coroutines.Clear();
+            if (coroutines != null)
+                coroutines.Clear();
             coroutines = null;
         }
 
