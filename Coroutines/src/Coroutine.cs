@@ -169,11 +169,11 @@ namespace Coroutines
             // While paused or waiting, the coroutine still counts as alive.
             if (ShouldRun())
             {
-                bool ans = RunCurrent();
-                if (!ans)
+                bool running = RunCurrent();
+                if (!running)
                     Stop();
 
-                return ans;
+                return running;
             }
 
             return true;

@@ -80,9 +80,7 @@ namespace Coroutines
         public ICoroutineID StartCoroutine(IEnumerator coroutine, Finalizer finalizer = null,
             CoroutineLayer layer = CoroutineLayer.World)
         {
-            var enumerator = coroutine;
-            var func = finalizer;
-            var c = new Coroutine(enumerator, func, nextID++, this);
+            var c = new Coroutine(coroutine, finalizer, nextID++, this);
 
             var entry = new Entry(c, layer);
             bufferedAdd.Add(entry);
