@@ -180,8 +180,7 @@ namespace Input
         /// </summary>
         public static void Bind(string inputName, InputCallback callback)
         {
-            Layer layer = Layer.All;
-            Bind(inputName, callback, layer);
+            Bind(inputName, callback, Layer.All);
         }
 
         /// <summary>
@@ -209,8 +208,7 @@ namespace Input
 
         public static void BindMovement(MovementInputCallback callback)
         {
-            Layer layer = Layer.All;
-            BindMovement(callback, layer);
+            BindMovement(callback, Layer.All);
         }
 
         public static void BindMovement(MovementInputCallback callback, Layer layer)
@@ -474,19 +472,19 @@ namespace Input
             // reacts only to its new target.
             var remap = InputRemapper.Instance.GetRemap();
 
-            foreach (KeyValuePair<string, List<Listener>> var in listeners)
+            foreach (KeyValuePair<string, List<Listener>> binding in listeners)
             {
-                if (remap.GetButtonDown( var.Key ))
+                if (remap.GetButtonDown( binding.Key ))
                 {
-                    bufferedEvents.Add(new InputEvent(var.Key, InputAction.Pressed));
+                    bufferedEvents.Add(new InputEvent(binding.Key, InputAction.Pressed));
                 }
-                else if ( remap.GetButtonUp( var.Key ))
+                else if ( remap.GetButtonUp( binding.Key ))
                 {
-                    bufferedEvents.Add(new InputEvent(var.Key, InputAction.Released));
+                    bufferedEvents.Add(new InputEvent(binding.Key, InputAction.Released));
                 }
-                else if( remap.GetButton( var.Key ))
+                else if( remap.GetButton( binding.Key ))
                 {
-                    bufferedEvents.Add(new InputEvent(var.Key, InputAction.Hold));
+                    bufferedEvents.Add(new InputEvent(binding.Key, InputAction.Hold));
                 }
             }
 
@@ -573,7 +571,7 @@ namespace Input
                             // A Down goes to listeners in prio order until one returns true; that
                             // listener then owns the touch id and lower-priority listeners never
                             // see it.
-                            if (callback.Invoke(mouseEvent.Event, mouseEvent.P))
+                            if (callback.Invoke(mouseEvent.Event, mouseEvent.Position))
                             {
                                 listener.CurrentTouchId = mouseEvent.TouchId;
                                 break;
@@ -590,7 +588,7 @@ namespace Input
                                 {
                                     listener.CurrentTouchId = -1;
                                 }
-                                callback(mouseEvent.Event, mouseEvent.P);
+                                callback(mouseEvent.Event, mouseEvent.Position);
                             }
                         }
                     }
@@ -698,13 +696,13 @@ namespace Input
         struct MouseEvent
         {
             public MouseMode Event;
-            public Vector2 P;
+            public Vector2 Position;
             public int TouchId;
 
-            public MouseEvent(MouseMode inputEvent, Vector2 P, int touchId)
+            public MouseEvent(MouseMode inputEvent, Vector2 position, int touchId)
             {
                 Event = inputEvent;
-                this.P = P;
+                Position = position;
                 TouchId = touchId;
             }
         }
