@@ -51,9 +51,8 @@ namespace World.Factories
         internal Implementations.Floor Build(List<ITriggerUnlocked> listOfUnlockedTriggers, IProfile profile)
         {
             var roomPrefab = this.prefabList[ObjectType.Room];
-            // The cast to object lets the interface test be made on the prefab asset before any
-            // room is instantiated.
-            if (!((object)roomPrefab is IRoom))
+            // The prefab asset itself is tested, before any room is instantiated.
+            if (!(roomPrefab is IRoom))
             {
                 throw new ArgumentException("The room prefab does not implement the IRoom interface.");
             }

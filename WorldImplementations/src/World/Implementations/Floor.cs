@@ -116,25 +116,25 @@ namespace World.Implementations
 
                 case ObjectType.Door:
                 case ObjectType.EdgeScroll:
-                    // Facing 1 or 3 gives the vertical door images and any other facing the
-                    // horizontal ones; trigger 1 or 2 picks the locked variant.
+                    // Facing up or down gives the vertical door images and any other facing the
+                    // horizontal ones; a trigger- or monster-locked door gets the locked variant.
                     switch (tile.Variables["facing"].IntValue)
                     {
-                        case 1:
-                        case 3:
+                        case (int)Direction.Up:
+                        case (int)Direction.Down:
                             switch (tile.Variables["trigger"].IntValue)
                             {
-                                case 1:
-                                case 2: return 55;
-                                default: return 53;
+                                case (int)DoorType.TriggerLocked:
+                                case (int)DoorType.MonsterLocked: return (int)MapTile.LockedDoorVertical;
+                                default: return (int)MapTile.DoorVertical;
                             }
 
                         default:
                             switch (tile.Variables["trigger"].IntValue)
                             {
-                                case 1:
-                                case 2: return 54;
-                                default: return 52;
+                                case (int)DoorType.TriggerLocked:
+                                case (int)DoorType.MonsterLocked: return (int)MapTile.LockedDoorHorizontal;
+                                default: return (int)MapTile.DoorHorizontal;
                             }
                     }
 
@@ -206,9 +206,9 @@ namespace World.Implementations
 
                     // Zone doors in other zones are drawn like plain doors: direction 2 or 4 is
                     // horizontal, anything else vertical.
-                    if (tile.Variables["direction"].IntValue == 1 || tile.Variables["direction"].IntValue == 3) return 53;
-                    else if (tile.Variables["direction"].IntValue == 2 || tile.Variables["direction"].IntValue == 4) return 52;
-                    else return 53;
+                    if (tile.Variables["direction"].IntValue == 1 || tile.Variables["direction"].IntValue == 3) return (int)MapTile.DoorVertical;
+                    else if (tile.Variables["direction"].IntValue == 2 || tile.Variables["direction"].IntValue == 4) return (int)MapTile.DoorHorizontal;
+                    else return (int)MapTile.DoorVertical;
 
                 case ObjectType.Sand:
                     return 60;
@@ -353,9 +353,9 @@ namespace World.Implementations
                     if (objectData.Type == ObjectType.Door)
                     {
                         int trigger = objectData.Variables["trigger"].IntValue;
-                        // Trigger 2 doors are looked up with a shared ID of -2 rather than their
-                        // tag.
-                        int id = trigger == 2 ? -2 : objectData.Variables["tag"].IntValue;
+                        // Monster-locked doors are looked up with the shared monster door ID rather
+                        // than their tag.
+                        int id = trigger == (int)DoorType.MonsterLocked ? Constants.Triggers.MonsterDoor : objectData.Variables["tag"].IntValue;
 
                         if (profile.IsTriggerUnlocked(id, floorFactory.ZoneFactory.Name, floorFactory.Index, factory.RoomIndex.X, factory.RoomIndex.Y))
                         {

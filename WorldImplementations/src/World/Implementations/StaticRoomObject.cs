@@ -104,9 +104,9 @@ namespace World.Implementations
             this.Component.EnterTransitionBegin();
         }
 
-        public void EnterTransitionTick(float f)
+        public void EnterTransitionTick(float delta)
         {
-            this.Component.EnterTransitionTick(f);
+            this.Component.EnterTransitionTick(delta);
         }
 
         public void EnterTransitionEnd()
@@ -119,9 +119,9 @@ namespace World.Implementations
             this.Component.ExitTransitionBegin();
         }
 
-        public void ExitTransitionTick(float f)
+        public void ExitTransitionTick(float delta)
         {
-            this.Component.ExitTransitionTick(f);
+            this.Component.ExitTransitionTick(delta);
         }
 
         public void ExitTransitionEnd()
@@ -134,9 +134,9 @@ namespace World.Implementations
             this.Component.PreExitBegin();
         }
 
-        public void PreExitTick(float f)
+        public void PreExitTick(float delta)
         {
-            this.Component.PreExitTick(f);
+            this.Component.PreExitTick(delta);
         }
 
         public void PreExitEnd()

@@ -21,9 +21,9 @@ namespace World.Implementations.RoomObjects
         protected override void SetCustomData()
         {
             base.SetCustomData();
-            var stone = (ICutTrigger)this.Component;
+            var cutTriggerComponent = (ICutTrigger)this.Component;
             // Set in SetCustomData, before the base class builds the visuals.
-            stone.CutsceneID = cutsceneID;
+            cutTriggerComponent.CutsceneID = cutsceneID;
         }
     }
 }

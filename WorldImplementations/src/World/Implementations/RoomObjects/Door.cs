@@ -104,11 +104,11 @@ namespace World.Implementations.RoomObjects
                 if (TriggerID == 9998)
                 {
                     IsAutoSolid = true;
-                    TriggerID = 9999;
+                    TriggerID = Constants.Triggers.AlwaysLocked;
                 }
 
                 // Determine particular solid value
-                IsSolid = TriggerID == 9999 || TriggerID == 9997;
+                IsSolid = TriggerID == Constants.Triggers.AlwaysLocked || TriggerID == Constants.Triggers.AlwaysLockedAlt;
 
                 // Ordinary doors read "facing" while zone doors read "direction", so the two
                 // prefab types keep their orientation under different keys.

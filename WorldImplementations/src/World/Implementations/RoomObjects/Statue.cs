@@ -21,9 +21,9 @@ namespace World.Implementations.RoomObjects
         protected override void SetCustomData()
         {
             base.SetCustomData();
-            var stone = (IStatue)this.Component;
+            var statueComponent = (IStatue)this.Component;
             // Set in SetCustomData, before the base class builds the visuals.
-            stone.Image = image;
+            statueComponent.Image = image;
         }
     }
 }
